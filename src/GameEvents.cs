@@ -153,10 +153,8 @@ public class GameEvents : MonoBehaviour
 
         speed_limit.OnBrake += () =>
         {
-            // The coins taken (100) and the amount shown on the penalty (150) are separate
-            // literals.
             AddGold(-100);
-            penalty.Show("Speed Penalty", 150);
+            penalty.Show("Speed Penalty", 100);
             StaticData.achivments["Careful Driver"].SetValue(0);
             speed_limit.Hide();
             time_to_next_speed_limit = UnityEngine.Random.Range(10, 20);
@@ -194,14 +192,14 @@ public class GameEvents : MonoBehaviour
     }
 
     /// <summary>
-    /// Spawning and clearing only happen when the train enters a node whose type is not Usual.
+    /// Spawning and clearing only happen when the train enters a node whose type is not Station.
     /// Station nodes are skipped.
     /// </summary>
     void FreeRideEventsOnNewNode(SubwayNode node)
     {
         if (!mission.freeride) return;
 
-        if (node.type == NodeType.Usual) return;
+        if (node.type == NodeType.Station) return;
 
         // The semaphore is placed at the last waypoint of the entered node for the current
         // direction, so it stands at that node's far end.
@@ -213,7 +211,7 @@ public class GameEvents : MonoBehaviour
 
 
         // An active limit that has run out is hidden and re-armed for 180 to 240 s. A new one
-        // needs the node and both neighbours to be non-Usual.
+        // needs the node and both neighbours to be non-Station.
         if (time_to_next_speed_limit <= 0)
         {
             if (speed_limit.Active)
@@ -221,7 +219,7 @@ public class GameEvents : MonoBehaviour
                 speed_limit.Hide();
                 time_to_next_speed_limit = UnityEngine.Random.Range(180, 240);
             }
-            else if ((node.type != NodeType.Usual && node.prev.type != NodeType.Usual) && node.next.type != NodeType.Usual)
+            else if ((node.type != NodeType.Station && node.prev.type != NodeType.Station) && node.next.type != NodeType.Station)
             {
                 speed_limit.Activate();
             }

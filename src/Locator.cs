@@ -97,6 +97,7 @@ public class Locator : MonoBehaviour
 		}
 
 		print("Found " + i + " points");
+		output.Write(GetDirectionals(), GetRevers());
 		transform.parent = t;
 		draw = true;
 

@@ -357,8 +357,8 @@ public class MainController : MonoBehaviour
 
     void CheckStopOnStation()
     {
-        // Only Usual nodes are station platforms here, so station_now is set.
-        if (node.type != NodeType.Usual) return;
+        // Only Station nodes are station platforms here, so station_now is set.
+        if (node.type != NodeType.Station) return;
 
         // Moving off after a stop removes the station camera that PlayerStopedOnStation added and
         // returns to the default view.
@@ -554,13 +554,13 @@ public class MainController : MonoBehaviour
 
         node = NextNode;
 
-        // Entering a Usual node means arriving at a station. Leaving one means the node just left
-        // was Usual.
-        if (node.type == NodeType.Usual)
+        // Entering a Station node means arriving at a station. Leaving one means the node just left
+        // was a Station.
+        if (node.type == NodeType.Station)
         {
             StationReached();
         }
-        else if (PrevNode.type == NodeType.Usual)
+        else if (PrevNode.type == NodeType.Station)
         {
             LeaveStation();
         }
@@ -568,7 +568,7 @@ public class MainController : MonoBehaviour
         var ns = NextNode;
 
         // Passenger spots are set up one node ahead, before the train arrives.
-        if (ns.type == NodeType.Usual)
+        if (ns.type == NodeType.Station)
         {
             var st = ns.GetComponent<Station>();
             st.InitSpots(!revers, (int)StaticData.Upgrades[StaticData.SelectedTrain][UpgradeType.Capacity].Value);

@@ -1,10 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public enum UpgradeType {
-	Engine, Brakes, Capacity
-}
-
 /// <summary>
 /// One upgrade track: prices and values are indexed by level, starting at 0.
 /// </summary>
