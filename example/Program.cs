@@ -12,6 +12,7 @@ public static class Program
 
 	public static void RegisterScenes()
 	{
+		Engine.RegisterScene("Menu", MenuScene.Build);
 		Engine.RegisterScene("Game", GameScene.Build);
 	}
 
@@ -23,7 +24,7 @@ public static class Program
 	public static void Main()
 	{
 		RegisterScenes();
-		Engine.LoadScene("Game");
+		Engine.LoadScene("Menu");
 		Engine.Frame(FrameTime);
 		Console.Write(Ui.Screen());
 

@@ -79,7 +79,7 @@ public static class Ui
 		{
 			var image = t.GetComponent<Image>();
 			sb.AppendLine("[" + t.name + "]" + (image != null && image.sprite != null ? " (" + image.sprite.name + ")" : "")
-				+ (button.enabled && button.interactable ? "" : " locked"));
+				+ (image != null && image.color.a == 0 ? " dim" : "") + (button.enabled && button.interactable ? "" : " locked"));
 		}
 		var slider = t.GetComponent<Slider>();
 		if (slider != null) sb.AppendLine(t.name + " = " + slider.value.ToString("0.00"));
