@@ -50,7 +50,7 @@ public static class GameScene
 		mc.camera_positions[2].localRotation = Quaternion.Euler(0, 180, 0);
 		mc.lights = new[] { Ui.Add<Light>("HeadlightLeft", train), Ui.Add<Light>("HeadlightRight", train) };
 		foreach (var light in mc.lights) light.enabled = false;
-		mc.cam = Ui.Add<Camera>("Camera", null);
+		mc.cam = Ui.Add<Camera>("MainCamera", null);
 		mc.some_train = Ui.Obj("SomeTrain", null);
 		mc.global_light = Ui.Add<Light>("GlobalLight", null);
 		var day = Ui.Add<DayAndNight>("DayAndNight", null);
