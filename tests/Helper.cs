@@ -100,21 +100,20 @@ public abstract class GameTest : IDisposable
 	}
 
 	/// <summary>
-	/// Drives on at full speed until the minimap shows the next station, then brakes to stand at its
+	/// Drives on until the minimap shows the next station, then brakes to stand at its
 	/// stop sign, as a player reading the minimap would; stops early at a win or lose screen.
 	/// </summary>
 	protected static void DriveToStop(float throttle = 1)
 	{
-		bool moved = false;
+		string left = Label("NextStation");
 		Ui.SetSlider("Brake", 0);
 		Ui.SetSlider("Speed", throttle);
 		for (int frame = 0; frame < 30 * 300 && !Shown("WinScreen") && !Shown("LoseScreen"); frame++)
 		{
 			Engine.Frame(Program.FrameTime);
 			float v = MC.kmh / MainController.kmh_mul;
-			moved |= v > 5;
 			string label = Label("Distance");
-			if (!moved || string.IsNullOrEmpty(label)) continue;
+			if (Label("NextStation") == left || string.IsNullOrEmpty(label)) continue;
 			float d = float.Parse(label.Split(' ')[0]);
 			if (d > 3 && v < 5)
 			{
