@@ -40,7 +40,7 @@ namespace UnityEngine
 			foreach (var root in roots.ToArray()) DestroyTree(root, true);
 			roots.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); scenes.Clear();
 			pending_scene = null; SceneName = null; building = false;
-			Time.timeScale = 1; Time.deltaTime = 0; Time.time = 0;
+			Time.timeScale = 1; Time.deltaTime = 0;
 		}
 
 		/// <summary>Destroys the roots not kept by DontDestroyOnLoad, builds the scene, then sends
@@ -70,7 +70,6 @@ namespace UnityEngine
 				LoadScene(name);
 			}
 			Time.deltaTime = real_seconds * Time.timeScale;
-			Time.time += Time.deltaTime;
 
 			var list = behaviours.ToArray();
 			foreach (var b in list)
@@ -189,7 +188,6 @@ namespace UnityEngine
 	{
 		public static float timeScale = 1;
 		public static float deltaTime;
-		public static float time;
 	}
 
 	public static class Application
