@@ -32,8 +32,6 @@ namespace UnityEngine
 		Dictionary<string, Color> colors = new Dictionary<string, Color>();
 
 		public void SetColor(string name, Color value) { colors[name] = value; }
-
-		public Color GetColor(string name) { return colors.TryGetValue(name, out var c) ? c : Color.white; }
 	}
 
 	public static class RenderSettings

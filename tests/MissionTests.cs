@@ -80,10 +80,7 @@ public class MissionTests : GameTest
 		Wait(0.1f);
 		Assert.Equal("Game", Engine.SceneName);
 		Assert.False(Shown("LoseScreen"));
-		Tap("Tutorial");
-		Tap("Tutorial");
-		Tap("Tutorial");
-		Tap("Tutorial");
+		while (Shown("Tutorial")) Tap("Tutorial");
 		Ui.SetSlider("Speed", 1);
 		Assert.True(WaitFor(() => Shown("LoseScreen"), 60));
 		Tap("Upgrades");
