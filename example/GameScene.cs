@@ -25,8 +25,8 @@ public static class GameScene
 		mc.t2 = Ui.Obj("t2", null).transform;
 		mc.spd_plus_delta = AnimationCurve.Linear(0, 1, 1, 0.5f);
 		mc.spd_minus_delta = AnimationCurve.Linear(0, 0.5f, 1, 1);
-		mc.max_speed_delta = 0.15f;
-		mc.brake_forece_multipler = 0.1f;
+		mc.max_speed_delta = 0.3f;
+		mc.brake_forece_multipler = 0.2f;
 
 		// The train: doors on both sides, the three views and two headlights.
 		mc.player = Ui.Add<MainTrain>("Train", null);

@@ -62,9 +62,9 @@ public class DrivingTests : GameTest
 
 		var start = MC.player.transform.position;
 		Ui.SetSlider("Speed", 1);
-		Wait(12);
+		Wait(6);
 		Assert.True(int.Parse(Label("SpeedometerValue")) > 50);
-		Assert.True(Vector3.Distance(start, MC.player.transform.position) > 200);
+		Assert.True(Vector3.Distance(start, MC.player.transform.position) > 100);
 		Tap("Direction");
 		Assert.Equal("forward", Find<Image>("Direction").sprite.name);
 		Assert.True(MC.train_snd.volume > 0);

@@ -122,7 +122,7 @@ public abstract class GameTest : IDisposable
 				continue;
 			}
 			Ui.SetSlider("Speed", 0);
-			Ui.SetSlider("Brake", (v * v / (2 * Mathf.Max(d - 1, 0.5f)) - 3) / 5);
+			Ui.SetSlider("Brake", (v * v / (2 * Mathf.Max(d - 1, 0.5f)) - 10) / 6);
 			if (v == 0 && d <= 3) return;
 		}
 	}

@@ -56,6 +56,14 @@ public class MissionTests : GameTest
 		Wait(0.1f);
 		Assert.Equal(3, StaticData.CurrentLevel);
 		Assert.StartsWith("Next lesson.", Label("TutorialText"));
+
+		// Mission 3 is won by reaching 70 km/h on the way and then stopping at Taylor.
+		while (Shown("Tutorial")) Tap("Tutorial");
+		Ui.SetSlider("Speed", 1);
+		Assert.True(WaitFor(() => MC.kmh >= 70, 10));
+		DriveToStop(0.45f);
+		Assert.True(Shown("WinScreen"));
+		Assert.Equal("1000", Label("Reward"));
 	}
 
 	[Fact]
@@ -177,7 +185,8 @@ public class MissionTests : GameTest
 	public void ATrainPassesOnThePieceWhoseLogAsksForIt()
 	{
 		StartGame(0, 1, 100000);
-		Ui.SetSlider("Speed", 1);
+		// Under 90 km/h, so no Speed Lover popup pauses the game.
+		Ui.SetSlider("Speed", 0.9f);
 		Assert.True(WaitFor(() => MC.some_train.transform.position != Vector3.zero, 60));
 		Assert.Contains("some_train_enable", MC.some_train.transform.parent.GetComponent<SubwayNode>().data.log);
 		var position = MC.some_train.transform.position;
