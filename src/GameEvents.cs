@@ -300,6 +300,7 @@ public class GameEvents : MonoBehaviour
             if (st.name == mission.station_finish && !mission.freeride)
             {
                 lose_method();
+                return;
             }
 
             // In free ride the penalty is charged once, and clearing the flag keeps OnLeaveStation
@@ -339,6 +340,7 @@ public class GameEvents : MonoBehaviour
         if (st.name == mission.station_finish && !mission.freeride)
         {
             lose_method();
+            return;
         }
 
         if (not_stoped_at_station_yet)

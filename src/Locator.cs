@@ -178,11 +178,13 @@ public class Locator : MonoBehaviour
 		return points.ToArray();
 	}
 	/// <summary>
-	/// Returns the same order as GetDirectionals.
+	/// Returns the points of GetDirectionals in reverse order.
 	/// </summary>
 	public Vector3[] GetRevers()
 	{
-		return points.ToArray();
+		var revers = points.ToArray();
+		System.Array.Reverse(revers);
+		return revers;
 	}
 
 	void Update()

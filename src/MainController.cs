@@ -191,7 +191,7 @@ public class MainController : MonoBehaviour
 
             Vector3[] wp = revers ? node.WayPointRevers : node.WayPointDirect;
 
-            while ((ind < (wp.Length - 1)) &&
+            while ((ind < (wp.Length - 2)) &&
                 Vector3.Distance(
                 _parent.TransformPoint(wp[ind]),
                 station_now.GetStopSign(!revers).transform.position) > 5)
@@ -508,12 +508,13 @@ public class MainController : MonoBehaviour
             t2.position = node.transform.TransformPoint(revers ? node.WayPointRevers[ind + 1] : node.WayPointDirect[ind + 1]);
         }
 
-        // Waypoints already behind the train are skipped recursively. The closing ind++ still runs
-        // on each return.
+        // Waypoints already behind the train are skipped recursively; the innermost call sets t2
+        // and ind.
         if (player.transform.InverseTransformPoint(t2.position).z <= 0)
         {
             ind++;
             SelectNextWP();
+            return;
         }
         
 
@@ -574,8 +575,8 @@ public class MainController : MonoBehaviour
             st.InitSpots(!revers, (int)StaticData.Upgrades[StaticData.SelectedTrain][UpgradeType.Capacity].Value);
         }
 
-        ind = 1;
-        t2.position = node.transform.TransformPoint(revers ? node.WayPointRevers[ind] : node.WayPointDirect[ind]);
+        ind = 0;
+        t2.position = node.transform.TransformPoint(revers ? node.WayPointRevers[ind + 1] : node.WayPointDirect[ind + 1]);
 
         events.OnNextNode(node);
 

@@ -17,9 +17,8 @@ public class PrintDist : MonoBehaviour
 	[ContextMenu("CheckMesh")]
 	public void CheckMesh()
 	{
-		// Reading .mesh on a MeshFilter can hand back a per-object copy, which affects this
-		// comparison.
-		print(t1.GetComponent<MeshFilter>().mesh == t2.GetComponent<MeshFilter>().mesh);
+		// sharedMesh is the mesh asset itself; .mesh would hand back a per-object copy.
+		print(t1.GetComponent<MeshFilter>().sharedMesh == t2.GetComponent<MeshFilter>().sharedMesh);
 	}
 
 

@@ -51,6 +51,7 @@ public class UpgradeItem : MonoBehaviour
 		}
 		else
 		{
+			buy_button.SetActive(true);
 			price_label.text = GetPrice.ToString();
 		}
 		level_label.text = "LEVEL " + (StaticData.Upgrades[StaticData.SelectedTrain][type].level + 1).ToString();

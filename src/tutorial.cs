@@ -140,11 +140,10 @@ public class Tutorial : MonoBehaviour
 			}
 
 
-			// A first run started from a mission goes on to that mission's tips; this jumps to
-			// group 1 whatever the level number is.
+			// A first run started from a mission goes on to that mission's tips.
 			if(first_time && StaticData.CurrentLevel > 0)
 			{
-				lvl = 1;
+				lvl = StaticData.CurrentLevel;
 				part = 0;
 				_showText();
 				// Cleared so the next time the group ends, the panel closes and play resumes.

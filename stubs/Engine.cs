@@ -177,6 +177,7 @@ namespace UnityEngine
 			c.destroyed = true;
 			if (c is MonoBehaviour b)
 			{
+				if (b.awoken) Send(b, "OnDestroy");
 				behaviours.Remove(b);
 				coroutines.RemoveAll(r => ReferenceEquals(r.owner, b));
 				invokes.RemoveAll(i => ReferenceEquals(i.owner, b));

@@ -12,7 +12,7 @@ namespace UnityEngine
 
 	public class MeshFilter : Component
 	{
-		public Mesh mesh;
+		public Mesh sharedMesh;
 	}
 
 	public class Collider : Behaviour

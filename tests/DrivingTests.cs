@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -24,6 +25,14 @@ public class DrivingTests : GameTest
 		Assert.Same(longview.GetComponent<SubwayNode>().next, MC.events.StartNode);
 		Assert.True(MC.revers);
 		Assert.True(MC.player.transform.InverseTransformPoint(longview.GetStopSign(false).transform.position).z > 0);
+
+		// A start station whose stop sign is near no way point still starts the mission.
+		StaticData.CurrentLevel = 3;
+		Engine.LoadScene("Game");
+		foreach (var station in Find<SubwayGenerator>("Generator").stations)
+			station.GetComponent<Station>().direct_stop_sign.transform.localPosition = new Vector3(20, 0, 70);
+		Wait(0.1f);
+		Assert.True(Shown("Tutorial"));
 	}
 
 	[Fact]
@@ -62,8 +71,13 @@ public class DrivingTests : GameTest
 
 		var start = MC.player.transform.position;
 		Ui.SetSlider("Speed", 1);
-		Wait(6);
+		var targets = new List<Vector3>();
+		WaitFor(() => { targets.Add(MC.t2.position); return false; }, 6);
 		Assert.True(int.Parse(Label("SpeedometerValue")) > 50);
+		// The piece after the start is driven way point by way point.
+		var next = StationNamed("Austin").GetComponent<SubwayNode>().next;
+		for (int i = 1; i <= 3; i++)
+			Assert.Contains(targets, t => Vector3.Distance(t, next.transform.TransformPoint(next.WayPointDirect[i])) < 0.01f);
 		Assert.True(Vector3.Distance(start, MC.player.transform.position) > 100);
 		Tap("Direction");
 		Assert.Equal("forward", Find<Image>("Direction").sprite.name);

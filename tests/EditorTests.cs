@@ -99,6 +99,7 @@ public class EditorTests : GameTest
 		{
 			Assert.Equal(0, Vector3.Distance(new Vector3(0, 0, 0.5f + i), points[i]), 3);
 		}
+		Array.Reverse(points);
 		Assert.Equal(points, node.data.ReversWayPoints);
 		Assert.Null(locator.transform.parent);
 	}
@@ -152,12 +153,12 @@ public class EditorTests : GameTest
 		tool.t1 = Ui.Obj("One", null, new Vector3(1, 0, 0)).transform;
 		tool.t2 = Ui.Obj("Two", null, new Vector3(1, 3, 4)).transform;
 		var mesh = new Mesh();
-		tool.t1.gameObject.AddComponent<MeshFilter>().mesh = mesh;
+		tool.t1.gameObject.AddComponent<MeshFilter>().sharedMesh = mesh;
 		var other = tool.t2.gameObject.AddComponent<MeshFilter>();
-		other.mesh = mesh;
+		other.sharedMesh = mesh;
 		tool.PrintDistance();
 		tool.CheckMesh();
-		other.mesh = new Mesh();
+		other.sharedMesh = new Mesh();
 		tool.CheckMesh();
 		Assert.Equal(new[] { "5", "True", "False" }, output.ToString().Trim().Split(Environment.NewLine));
 	}

@@ -121,6 +121,16 @@ public class MenuTests : GameTest
 		Tap("BuyBrakes");
 		Assert.False(Shown("BuyBrakes"));
 		Assert.Equal("LEVEL 10", Label("BrakesLevel"));
+
+		// Another train's upgrades show its own level and the button again.
+		Tap("UpgradesBack");
+		Tap("Missions");
+		Tap("Level 1");
+		Tap("NextTrain");
+		Tap("SelectTrainBack");
+		Tap("Garage");
+		Assert.Equal("LEVEL 1", Label("BrakesLevel"));
+		Assert.True(Shown("BuyBrakes"));
 	}
 
 	[Fact]

@@ -82,8 +82,11 @@ public class MissionTests : GameTest
 		Assert.Equal("0:00", Label("TimeLeft"));
 
 		StartGame(2);
+		output.GetStringBuilder().Clear();
 		Ui.SetSlider("Speed", 1);
 		Assert.True(WaitFor(() => Shown("LoseScreen"), 60));
+		// One loss, one ad.
+		Assert.Equal(1, output.ToString().Split("an ad would show here").Length - 1);
 		Tap("LoseRestart");
 		Wait(0.1f);
 		Assert.Equal("Game", Engine.SceneName);

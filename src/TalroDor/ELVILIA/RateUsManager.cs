@@ -135,8 +135,7 @@ namespace TalroDor.ELVILIA
 			CheckPlayerRatedUs ();
 			self = this;
 
-			// Subscribed without ever unsubscribing, so the handler stays bound after this object
-			// is destroyed.
+			// Unsubscribed in OnDestroy, so a destroyed manager hears no more ratings.
 			StarsManager.onNewratingEvent += onNewratingEvent;
 
 			buttonRateUs.SetActive(false);
@@ -148,6 +147,11 @@ namespace TalroDor.ELVILIA
             bundleIdAndroid = "com.example.train";
             iD_iOS = "123";
         }
+
+		void OnDestroy()
+		{
+			StarsManager.onNewratingEvent -= onNewratingEvent;
+		}
 
         void onNewratingEvent(int num){
 
