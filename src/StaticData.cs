@@ -66,9 +66,8 @@ public class StaticData
 	static void InitUpgrades()
 	{
 		Upgrades = new List<Dictionary<UpgradeType, Upgrade>>();
-		// One set per train; the count must match trains.Length, because Load indexes both with
-		// the same i.
-		for(int i = 0; i < 3; i++)
+		// One set per train, because Load indexes both with the same i.
+		for(int i = 0; i < trains.Length; i++)
 		{
 			Upgrades.Add(default_upgrade_obj);
 		}
