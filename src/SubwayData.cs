@@ -29,10 +29,7 @@ public class SubwayData : ScriptableObject
 
 	public List<LineInfo> Lines;
 
-	/// <summary>
-	/// Matches on line Name, not on station names.
-	/// </summary>
-	public bool ContainStation(string name)
+	public bool ContainLine(string name)
 	{
 		var has = Lines.Where(x => x.Name == name).ToArray();
 		return has.Length > 0;
@@ -41,7 +38,7 @@ public class SubwayData : ScriptableObject
 
 	public LineInfo this[string key]
 	{
-		// First throws when no line has this name; check ContainStation first.
+		// First throws when no line has this name; check ContainLine first.
 		get { return Lines.First(x => x.Name == key); }
 		// Replaces the line in place, keeping its index in Lines.
 		set { var val = Lines.First(x => x.Name == key); Lines[Lines.IndexOf(val)] = value; }

@@ -188,7 +188,7 @@ public class SubwayGenerator : MonoBehaviour
 	{
 		SubwayData.LineInfo info;
 
-		if (DATA.ContainStation(line_name))
+		if (DATA.ContainLine(line_name))
 		{
 			info = DATA[line_name];
 		}
