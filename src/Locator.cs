@@ -37,7 +37,7 @@ public class Locator : MonoBehaviour
 		float h = locator_height * 2;
 
 		// The original parent is restored once tracing ends.
-		Transform t = transform.parent;
+		Transform old_parent = transform.parent;
 
 		if (auto_find_colider)
 		{
@@ -55,11 +55,6 @@ public class Locator : MonoBehaviour
 		output = target.GetComponentInParent<SubwayNode>().data;
 
 
-		var initial = transform.position;
-
-		
-		Ray ray1;
-		RaycastHit hit1;
 		string s = string.Empty;
 		// The first point is kept even if GetCenter reports an error for it.
 		points.Add(GetCenter(out s));
@@ -98,7 +93,7 @@ public class Locator : MonoBehaviour
 
 		print("Found " + i + " points");
 		output.Write(GetDirectionals(), GetRevers());
-		transform.parent = t;
+		transform.parent = old_parent;
 		draw = true;
 
 		
@@ -111,32 +106,32 @@ public class Locator : MonoBehaviour
 	Vector3 GetCenter(out string err)
 	{
 		err = string.Empty;
-		Ray rayOne; RaycastHit rayHit;
-		Vector3 one, two, three, bot;
+		Ray ray; RaycastHit hit;
+		Vector3 left, right, center, bot;
 
 		// The down cast reaches twice locator_height; with the default 1 a floor more than 2 below
 		// the locator is missed.
 		float h = locator_height * 2;
 
-		rayOne = new Ray(transform.position, Vector3.down);
-		Physics.Raycast(rayOne, out rayHit, h);
+		ray = new Ray(transform.position, Vector3.down);
+		Physics.Raycast(ray, out hit, h);
 		
 		
-		bot = rayHit.point + Vector3.up * rails_height;
+		bot = hit.point + Vector3.up * rails_height;
 
 
 		// A missed cast leaves distance at 0, so a miss is caught by the collider check rather
 		// than this one.
-		if (rayHit.distance >= h)
+		if (hit.distance >= h)
 		{
 			err += "Fall distance fail;  ";
 		}
-		if (rayHit.collider == null)
+		if (hit.collider == null)
 		{
 			err += "No collider;  ";
 		}
 		// Without auto find, hitting any other mesh means the locator has left this node.
-		if (rayHit.collider != null && !auto_find_colider && rayHit.collider.gameObject != target.gameObject)
+		if (hit.collider != null && !auto_find_colider && hit.collider.gameObject != target.gameObject)
 		{
 			err += "Wrong collider;  ";
 		}
@@ -148,29 +143,27 @@ public class Locator : MonoBehaviour
 
 
 		//right
-		rayOne = new Ray(bot, transform.TransformDirection(Vector3.right));
-		Physics.Raycast(rayOne, out rayHit, width_between_rails);
-		two = rayHit.point;
-		if (rayHit.distance >= width_between_rails)
+		ray = new Ray(bot, transform.TransformDirection(Vector3.right));
+		Physics.Raycast(ray, out hit, width_between_rails);
+		right = hit.point;
+		if (hit.distance >= width_between_rails)
 		{
 			err += "Width between rails (right) fail;  ";
 		}
 
 		//left
-		rayOne = new Ray(bot, transform.TransformDirection(Vector3.left));
-		Physics.Raycast(rayOne, out rayHit, width_between_rails);		
-		one = rayHit.point;
-		if (rayHit.distance >= width_between_rails)
+		ray = new Ray(bot, transform.TransformDirection(Vector3.left));
+		Physics.Raycast(ray, out hit, width_between_rails);		
+		left = hit.point;
+		if (hit.distance >= width_between_rails)
 		{
 			err += "Width between rails (left) fail;  ";
 		}
 		
 
 		//center
-		three = (one + two) / 2 - Vector3.up * rails_height;
-		var x = target.transform.parent.InverseTransformPoint(three);
-
-		return x;
+		center = (left + right) / 2 - Vector3.up * rails_height;
+		return target.transform.parent.InverseTransformPoint(center);
 	}
 
 	public Vector3[] GetDirectionals()
