@@ -134,7 +134,6 @@ namespace UnityEngine
 		internal bool active_self = true;
 		internal bool kept;
 		public Transform transform { get; private set; }
-		public GameObject gameObject { get { return this; } }
 
 		public GameObject() : this("New Game Object") { }
 

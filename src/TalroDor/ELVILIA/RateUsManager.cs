@@ -62,8 +62,7 @@ namespace TalroDor.ELVILIA
 		public string URL_STORE
 		{
 			get { 
-				var url = string.Empty;
-				url = url_android;
+				var url = url_android;
 	
 				if (isAmazon)
 					url = url_amazon;
@@ -84,15 +83,15 @@ namespace TalroDor.ELVILIA
 
 		void CheckPlayerRatedUs()
 		{
-			playerRatedUs = PlayerPrefs.GetInt (RATE_US, 0) == 1 ? true : false;
+			playerRatedUs = PlayerPrefs.GetInt (RATE_US, 0) == 1;
 
 			// Both buttons count as a response, so ShowRateUsMessage will not prompt again.
-			buttonRateUs.gameObject.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() => 
+			buttonRateUs.GetComponent<Button>().onClick.AddListener(() => 
 			{
 				SavePlayerRateUs();
 			});
 
-			buttonWriteUs.gameObject.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() => 
+			buttonWriteUs.GetComponent<Button>().onClick.AddListener(() => 
 			{
 				SavePlayerRateUs();
 			});
@@ -167,7 +166,7 @@ namespace TalroDor.ELVILIA
 
 			// num is a 0-based star index: num 2 gives 3 stars, which is below 3.5, so the email
 			// button shows.
-			float num2 = num + 1;
+			float stars = num + 1;
 	
 			if (buttonWriteUs == null)
 				buttonWriteUs = panel.transform.Find ("ButtonEmail").gameObject;
@@ -176,8 +175,8 @@ namespace TalroDor.ELVILIA
 				buttonRateUs = panel.transform.Find("ButtonRateUs").gameObject;
 			
 			
-			buttonRateUs.SetActive(num2 >= numberOfStarsToAcceptReview);
-			buttonWriteUs.SetActive (num2 < numberOfStarsToAcceptReview);
+			buttonRateUs.SetActive(stars >= numberOfStarsToAcceptReview);
+			buttonWriteUs.SetActive (stars < numberOfStarsToAcceptReview);
 
 		}
 
@@ -212,13 +211,9 @@ namespace TalroDor.ELVILIA
 
 		public static void SendEmail ()
 		{
-			string subject = self.subject;
-			string body = self.body;
-
-			string email =self.email;
-			string mailto = "mailto:" + MyEscapeURL (email)
-				+ "?subject=" + MyEscapeURL (subject)
-				+ "&body=" + MyEscapeURL (body);
+			string mailto = "mailto:" + MyEscapeURL (self.email)
+				+ "?subject=" + MyEscapeURL (self.subject)
+				+ "&body=" + MyEscapeURL (self.body);
 			print ("url to open : " + mailto);
 			Application.OpenURL (mailto);
 		}
