@@ -104,44 +104,44 @@ public class SubwayGenerator : MonoBehaviour
 
 	public void Finilize()
 	{
-		var one = Create(0, new SubwayNode[]{finish});
-		var two = Create(0, new SubwayNode[] { finish });
+		var first = Create(0, new SubwayNode[]{finish});
+		var last = Create(0, new SubwayNode[] { finish });
 		// The first end piece becomes child 0, so child order matches track order for Save and
 		// LinkNodes.
-		one.transform.SetSiblingIndex(0);
+		first.transform.SetSiblingIndex(0);
 
 		//First
 		var to_link = subway[0].transform.FindChild("EnterKey");
-		var link_to = one.transform.FindChild("ExitKey");
+		var link_to = first.transform.FindChild("ExitKey");
 
 		//rotate to appropriate rotation
 		var rot = to_link.eulerAngles - link_to.eulerAngles;
 		var pos = link_to.localPosition;
-		one.transform.eulerAngles += rot;
+		first.transform.eulerAngles += rot;
 
 		//move it to appropriate position
-		one.transform.position = to_link.position;
-		one.transform.Translate( - pos);
+		first.transform.position = to_link.position;
+		first.transform.Translate( - pos);
 
-		finish1 = one;
-		one.gameObject.name = "Endline 1";
+		finish1 = first;
+		first.gameObject.name = "Endline 1";
 
 
 		//Last
 		to_link = subway[subway.Count - 1].transform.FindChild("ExitKey");
-		link_to = two.transform.FindChild("EnterKey");
+		link_to = last.transform.FindChild("EnterKey");
 
 		//rotate to appropriate rotation
 		rot = to_link.eulerAngles - link_to.eulerAngles;
 		pos = link_to.localPosition;
-		two.transform.eulerAngles += rot;
+		last.transform.eulerAngles += rot;
 
 		//move it to appropriate position
-		two.transform.position = to_link.position;
-		two.transform.Translate(-pos);
+		last.transform.position = to_link.position;
+		last.transform.Translate(-pos);
 
-		finish2 = two;
-		two.gameObject.name = "Endline 2";
+		finish2 = last;
+		last.gameObject.name = "Endline 2";
 	}
 
 	/// <summary>
@@ -158,9 +158,9 @@ public class SubwayGenerator : MonoBehaviour
 		for (int i = 0; i < station_names.Length - 1; i++)
 		{
 			// Range with ints excludes the upper bound, so ids run 1 to tunnels.Length.
-			Add(UnityEngine.Random.Range(1, tunnels.Length + 1), UnityEngine.Random.value > 0.5f ? true : false, tunnels);
-			Add(UnityEngine.Random.Range(1, tunnels.Length + 1), UnityEngine.Random.value > 0.5f ? true : false, tunnels);
-			Add(UnityEngine.Random.Range(1, tunnels.Length + 1), UnityEngine.Random.value > 0.5f ? true : false, tunnels);
+			Add(UnityEngine.Random.Range(1, tunnels.Length + 1), UnityEngine.Random.value > 0.5f, tunnels);
+			Add(UnityEngine.Random.Range(1, tunnels.Length + 1), UnityEngine.Random.value > 0.5f, tunnels);
+			Add(UnityEngine.Random.Range(1, tunnels.Length + 1), UnityEngine.Random.value > 0.5f, tunnels);
 			// Station 1 is used at these indexes, station 2 elsewhere.
 			var station = Add(bigCity(i + 1) ? 1 : 2, false, stations);
 			station.GetComponent<Station>().name = station_names[i + 1];
