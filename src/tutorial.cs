@@ -91,14 +91,14 @@ public class Tutorial : MonoBehaviour
 		// A first run always starts at the intro, whichever mission was picked.
 		lvl = first_time ? 0 : StaticData.CurrentLevel;
 		part = 0;
-		_showText();
+		ShowPart();
 	}
 
 	/// <summary>
 	/// Types the message out three characters per frame and blocks Click until it ends; ShowText
-	/// and Click call _showText instead.
+	/// and Click call ShowPart instead.
 	/// </summary>
-	IEnumerator showText()
+	IEnumerator TypeText()
 	{
 		label.text = string.Empty;
 		can_click = false;
@@ -115,10 +115,9 @@ public class Tutorial : MonoBehaviour
 		can_click = true;
 	}
 
-	void _showText()
+	void ShowPart()
 	{
-		string message = parts[lvl][part];
-		label.text = message;
+		label.text = parts[lvl][part];
 	}
 
 	public void Click()
@@ -145,7 +144,7 @@ public class Tutorial : MonoBehaviour
 			{
 				lvl = StaticData.CurrentLevel;
 				part = 0;
-				_showText();
+				ShowPart();
 				// Cleared so the next time the group ends, the panel closes and play resumes.
 				first_time = false;
 				return;
@@ -156,7 +155,7 @@ public class Tutorial : MonoBehaviour
 		}
 		else
 		{
-			_showText();
+			ShowPart();
 		}
 	}
 }
