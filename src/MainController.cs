@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -187,13 +186,11 @@ public class MainController : MonoBehaviour
         if (!events.Mission.distance_before_station && station_now != null)
         {
             snd_controller.EnterStation();
-            Transform _parent = station_now.transform;
-
             Vector3[] wp = revers ? node.WayPointRevers : node.WayPointDirect;
 
             while ((ind < (wp.Length - 2)) &&
                 Vector3.Distance(
-                _parent.TransformPoint(wp[ind]),
+                station_now.transform.TransformPoint(wp[ind]),
                 station_now.GetStopSign(!revers).transform.position) > 5)
             {
                 ind++;
@@ -341,13 +338,9 @@ public class MainController : MonoBehaviour
     {
         if (move_speed <= 0.1f) return;
 
-        var cur_pos = player.transform.position;
-
-        float t_dist = Vector3.Distance(cur_pos, t2.position);
+        float t_dist = Vector3.Distance(player.transform.position, t2.position);
 
         player.Move(Mathf.Min(t_dist, move_speed * Time.deltaTime), t2);
-
-        cur_pos.y = t2.position.y;
 
         // Moving to the next waypoint also happens once it is behind the train, so an overshoot
         // cannot send the train backward.
@@ -742,15 +735,13 @@ public class MainController : MonoBehaviour
                 station_now.DoorsClosed(!revers);
             }
 
-            Action del = () =>
+            snd_controller.CloseDoors(() =>
             {
                 if (!doors_were_closed_on_this_station && events.Mission.freeride)
                 {
                     doors_were_closed_on_this_station = true;
                 }
-            };
-
-            snd_controller.CloseDoors(del);
+            });
         }
     }
 
